@@ -11,7 +11,7 @@ namespace QA.Allure.ElasticSearch
         /// Throws ArgumentException if type is "timestamp" or "releaseInfo", because
         /// IDictionary.Add rejects a duplicate key. A null type throws ArgumentNullException.
         /// </summary>
-        public static ExpandoObject Create<T>( string type, T content, ReleaseInfo releaseInfo )
+        public static ExpandoObject Create<T>( string type, T content, Mapping.ReleaseInfo releaseInfo )
         {
             dynamic expando = new ExpandoObject( );
 

@@ -17,9 +17,9 @@ namespace QA.Allure.ElasticSearch
     public class ElasticSearchResultsWriter : IResultsWriter
     {
         private readonly IElasticClient _client;
-        private readonly ReleaseInfo _releaseInfo;
+        private readonly Mapping.ReleaseInfo _releaseInfo;
 
-        public ElasticSearchResultsWriter(string elasticUri, IndexNameSettings indexSettings, ReleaseInfo releaseInfo)
+        public ElasticSearchResultsWriter(string elasticUri, IndexNameSettings indexSettings, Mapping.ReleaseInfo releaseInfo)
         {
             _releaseInfo = releaseInfo;
 
@@ -92,7 +92,7 @@ namespace QA.Allure.ElasticSearch
         /// Example: project "My Proj", release "Rel 1", attempt 2, with only release and attempt
         /// flags set, gives "myproj_rel1_2".
         /// </summary>
-        private static string CreateIndexName(ReleaseInfo releaseInfo, IndexNameSettings indexSettings)
+        private static string CreateIndexName(Mapping.ReleaseInfo releaseInfo, IndexNameSettings indexSettings)
         {
             var name = releaseInfo.TeamProject;
 

@@ -1,0 +1,11 @@
+using System.Collections.Generic;
+
+namespace QA.Allure.Models
+{
+    public class Category
+    {
+        public string Name { get; set; }
+
+        public List<Status> MatchedStatuses { get; set; }
+    }
+}
