@@ -17,7 +17,7 @@ namespace QA.Allure.ElasticSearch
 
             // The Windows zone id must exist on the machine, or this throws
             // TimeZoneNotFoundException.
-            TimeZoneInfo osloTimeZone = TimeZoneInfo.FindSystemTimeZoneById( "Russian Standard Time" );
+            TimeZoneInfo osloTimeZone = TimeZoneInfo.FindSystemTimeZoneById( "W. Europe Standard Time" );
             DateTime requestTimeInOsloTimeZone = TimeZoneInfo.ConvertTimeFromUtc( DateTime.UtcNow, osloTimeZone );
             (expando as IDictionary<string, object>).Add( "timestamp", requestTimeInOsloTimeZone );
             (expando as IDictionary<string, object>).Add( "releaseInfo", releaseInfo );

@@ -7,12 +7,12 @@ using ReleaseInfo = QA.Allure.ElasticSearch.Mapping.ReleaseInfo;
 public class DocumentTests
 {
     [Fact]
-    public void CreateHoldsMoscowTimestampReleaseInfoAndContentUnderItsType()
+    public void CreateHoldsOsloTimestampReleaseInfoAndContentUnderItsType()
     {
         var releaseInfo = new ReleaseInfo { TeamProject = "Team" };
         var document = (IDictionary<string, object>)Document.Create("test", "content", releaseInfo);
 
-        Assert.True((DateTime.UtcNow.AddHours(3) - (DateTime)document["timestamp"]).Duration() < TimeSpan.FromMinutes(1));
+        Assert.True((TimeZoneInfo.ConvertTimeBySystemTimeZoneId(DateTime.UtcNow, "Europe/Oslo") - (DateTime)document["timestamp"]).Duration() < TimeSpan.FromMinutes(1));
         Assert.Same(releaseInfo, document["releaseInfo"]);
         Assert.Equal("content", document["test"]);
         Assert.Throws<ArgumentException>(() => Document.Create("timestamp", "content", releaseInfo));
